@@ -1,0 +1,18 @@
+namespace GarsaLix
+{
+    using Microsoft.IdentityModel.Tokens;
+    using System;
+    using System.IdentityModel.Tokens.Jwt;
+    public static class TokenSecurity
+    {
+        public static bool IsTokenValid(string authToken)
+        {
+            // Only the expiry claim is compared with the device clock. A malformed token makes
+            // ReadJwtToken throw.
+            var jsonToken = new JwtSecurityTokenHandler().ReadJwtToken(authToken);
+            var tokenExpire = jsonToken.ValidTo;
+            var machineTime = DateTime.UtcNow;
+            return (tokenExpire > machineTime);
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using GarsaLix.Services;
+using Xamarin.Essentials;
+
+namespace GarsaLix.UserControl
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class DataGridTextColumn : Telerik.XamarinForms.DataGrid.DataGridTextColumn
+	{
+		public DataGridTextColumn ()
+		{
+            InitializeComponent();
+
+            OSAppTheme cTheme = Application.Current.RequestedTheme;
+            float sysFontSize = SystemFont.GetSystemFontSize();
+            double fontSizes = 14.4;
+
+            if (DevicePlatform.Android == DeviceInfo.Platform)
+            {
+                if (sysFontSize >= 1)
+                {
+                    // On Android the fractional part of the scale sets the growth, so 1.3 gives
+                    // 14.4 + 30% of 14.4 = 18.72. A whole number such as 2.0 adds nothing.
+                    fontSizes += sysFontSize * 100 % 100 * fontSizes / 100;
+                }
+                else
+                {
+                    // Below 1 the value shrinks by the missing fraction, so 0.85 gives 14.4 - 15%
+                    // of 14.4 = 12.24.
+                    fontSizes -= (100 - sysFontSize * 100) % 100 * fontSizes / 100;
+                }
+            }
+            else
+            {
+                // On other platforms the reported value is used directly as the point size.
+                fontSizes = Convert.ToDouble(sysFontSize);
+            }
+
+            if (cTheme == OSAppTheme.Dark)
+            {
+                // A style already set by the XAML theme binding is kept. The computed style only
+                // applies when none was set.
+                if (CellContentStyle == null)
+                    CellContentStyle = new Telerik.XamarinForms.DataGrid.DataGridTextCellStyle()
+                    {
+                        TextColor = Color.FromHex("#DFFFFFFF"),
+                        FontSize = fontSizes
+                    };
+            }
+            else
+            {
+                if (CellContentStyle == null)
+                    CellContentStyle = new Telerik.XamarinForms.DataGrid.DataGridTextCellStyle()
+                    {
+                        TextColor = Color.FromHex("#B0000000"),
+                        FontSize = fontSizes
+                    };
+            }
+        }
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+using Android.App;
+using Android.Runtime;
+using A = Android;
+using Android.Content.PM;
+using Plugin.PushNotification;
+
+namespace GarsaLix.Droid
+{
+    [Application(UsesCleartextTraffic = false, Debuggable = false)]
+    public class MainApplication : Application
+    {
+        public MainApplication(IntPtr handle, JniHandleOwnership transer) : base(handle, transer)
+        {
+        }
+
+        public override void OnCreate()
+        {
+            base.OnCreate();
+
+            // Notification channels exist only from API 26, so the channel settings are applied
+            // only there.
+            if ((int)A.OS.Build.VERSION.SdkInt >= 26)
+            {
+                PushNotificationManager.DefaultNotificationChannelId = "BriteLorNotificationChannel";
+                PushNotificationManager.DefaultNotificationChannelName = "General";
+                PushNotificationManager.DefaultNotificationChannelImportance = NotificationImportance.High;
+            }
+
+            PushNotificationManager.Initialize(this, false, true, false);
+
+            // The notification text is taken from the "Message" field of the push payload.
+            PushNotificationManager.NotificationContentTextKey = "Message";
+
+            CrossPushNotification.Current.OnNotificationReceived += (s, p) =>
+            {
+                // Adds a "priority" entry to the data of every received notification; Add throws
+                // if the key is already there.
+                p.Data.Add("priority", "high");
+            };
+        }
+    }
+}
