@@ -206,7 +206,7 @@ namespace GarsaLix
 
 
                 var paramValue = JsonConvert.SerializeObject(allParameters.ToDictionary(f => f.ParameterName, f => f.ParameterValue));
-                ApiProvider.BaseUrl = "https://api.service.example/Api";
+                ApiProvider.BaseUrl = Environment.GetEnvironmentVariable("MIVETIX_API_URL") ?? "https://api.service.example/Api";
 
                 using (var request = new HttpRequestMessage(HttpMethod.Post, BaseUrl + $"/General/Login/RequestAuthToken"))
                 {
@@ -282,7 +282,7 @@ namespace GarsaLix
                 // named RequestInfo.
                 var paramValue = JsonConvert.SerializeObject(parameterList.ToDictionary(f => f.ParameterName, f => f.ParameterValue));
 
-                ApiProvider.BaseUrl = "https://api.service.example/Api";
+                ApiProvider.BaseUrl = Environment.GetEnvironmentVariable("MIVETIX_API_URL") ?? "https://api.service.example/Api";
 
                 using (var request = new HttpRequestMessage(HttpMethod.Post, BaseUrl + $"/{endpoint}"))
                 {

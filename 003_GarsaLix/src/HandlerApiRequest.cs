@@ -54,7 +54,7 @@ namespace GarsaLix
                 var castedValues = values.Cast<object>().ToArray();
                 // Handler ID goes into the path ahead of the endpoint.
                 string customPath = string.Format($"/handler/{handlerID}/");
-                return PerformRequestInternal<T>("https://handler-api.example" + customPath + string.Format(endpointFormat, castedValues));
+                return PerformRequestInternal<T>((Environment.GetEnvironmentVariable("MIVETIX_HANDLER_API_URL") ?? "https://handler-api.example") + customPath + string.Format(endpointFormat, castedValues));
             }
             catch (Exception ex)
             {

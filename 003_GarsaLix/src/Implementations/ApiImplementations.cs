@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using ApiProvider;
+using static GarsaLix.ApiProvider;
 using MIVETIX.Api;
 using MIVETIX.Api.General;
 using MIVETIX.DataModels.Read;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.IO;
-using static ApiProvider;
+using static GarsaLix.ApiProvider;
 
 namespace GarsaLix.MockData
 {

@@ -1,4 +1,3 @@
-using BriteLor.Helpers;
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;

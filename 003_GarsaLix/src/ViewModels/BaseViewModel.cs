@@ -191,7 +191,7 @@ namespace GarsaLix.ViewModels
             {
                 await LoadData();
             }
-            catch (ApiResponseException ex)
+            catch (GarsaLix.ApiResponseException ex)
             {
                 Console.WriteLine(ex);
                 // With no main page, the null-conditional leaves a null task and awaiting it
@@ -225,7 +225,7 @@ namespace GarsaLix.ViewModels
                 await LoadData();
                 return;
             }
-            catch (ApiResponseException ex)
+            catch (GarsaLix.ApiResponseException ex)
             {
                 await Application.Current.MainPage?.DisplayAlert("Error", ex.Message, "OK");
                 return;

@@ -8,7 +8,6 @@ using MIVETIX.Api;
 using MIVETIX.Api.General;
 using MIVETIX.DataModels.Read;
 using MIVETIX.DataModels.Read.Handler;
-using GarsaLix.Models;
 using GarsaLix.Services;
 using GarsaLix.Views;
 using Xamarin.Forms;
@@ -246,7 +245,7 @@ namespace GarsaLix.ViewModels
                         $"isHandler={true}");
                 }
             }
-            catch (ApiResponseException ex)
+            catch (GarsaLix.ApiResponseException ex)
             {
                 await Application.Current.MainPage?.DisplayAlert("Error", ex.Message, "OK");
             }

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using MIVETIX.Api;
 using MIVETIX.Api.General;
-using GarsaLix.Models;
 using GarsaLix.Services;
 using Plugin.PushNotification;
 using Xamarin.Essentials;
@@ -214,7 +213,7 @@ namespace GarsaLix.ViewModels
                 await Shell.Current.GoToAsync("///HomePage");
 
             }
-            catch (ApiResponseException ex)
+            catch (GarsaLix.ApiResponseException ex)
             {
                 // Server-side rejections show the server's own message. Other failures are logged
                 // and shown as a generic message.

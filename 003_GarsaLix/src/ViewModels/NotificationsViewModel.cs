@@ -1,10 +1,8 @@
-using MIVETIX.Api.Common;
 using MIVETIX.Api.General;
 using MIVETIX.DataModels.Read;
 using GarsaLix.Services;
 using Plugin.PushNotification;
 using System;
-using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -112,7 +110,7 @@ namespace GarsaLix.ViewModels
 				await ApiProvider.Get<IDeviceModule>().SaveNotificationSettings(deviceInfo, NotificationsSetting);
 				ShowNotify.DisplayToast("Sattings Saved");
 			}
-			catch (ApiResponseException ex)
+			catch (GarsaLix.ApiResponseException ex)
 			{
 				await Application.Current.MainPage?.DisplayAlert("Error", ex.Message, "OK");
 				return;

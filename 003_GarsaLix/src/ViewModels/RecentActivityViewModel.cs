@@ -1,4 +1,3 @@
-using MIVETIX.Api.Common;
 using MIVETIX.Api.Huller;
 using MIVETIX.DataModels.Read;
 using System;
@@ -70,7 +69,7 @@ namespace GarsaLix.ViewModels
 				var activity = (ActivityModel)param;
 				await GoToActivityDetails(activity.RecentActivity);
 			}
-			catch (ApiResponseException ex)
+			catch (GarsaLix.ApiResponseException ex)
 			{
 				await Application.Current.MainPage?.DisplayAlert("Error", ex.Message, "OK");
 				return;

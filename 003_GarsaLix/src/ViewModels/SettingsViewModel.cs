@@ -102,7 +102,7 @@ namespace GarsaLix.ViewModels
 					await ApiProvider.Get<IDeviceModule>().SaveNotificationSettings(deviceUniqueId, notificationsSetting);
 					await Application.Current.MainPage.DisplayAlert("Success", "You will be prompted to enter credentials next time you open the app.", "ok");
 				}
-				catch (ApiResponseException)
+				catch (GarsaLix.ApiResponseException)
 				{
 					await Application.Current.MainPage?.DisplayAlert("Error", "An error has occurred", "OK");
 					return;

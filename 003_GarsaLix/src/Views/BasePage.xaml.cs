@@ -1,4 +1,3 @@
-using GarsaLix.Models;
 using GarsaLix.Services;
 using GarsaLix.ViewModels;
 using Xamarin.Essentials;

@@ -1,4 +1,3 @@
-using MIVETIX.Api.Common;
 using MIVETIX.Api.Huller;
 using MIVETIX.DataModels.Read;
 using System;

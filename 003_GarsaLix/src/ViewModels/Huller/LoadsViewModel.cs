@@ -99,7 +99,7 @@ namespace GarsaLix.ViewModels.Huller
                     var viewModel = new MediaViewerViewModel(image, $"Load # {selectedLoad.FieldTicketNumber}");
                     await Application.Current.MainPage.Navigation.PushAsync(new MediaViewer(viewModel));
                 }
-                catch (ApiResponseException ex)
+                catch (GarsaLix.ApiResponseException ex)
                 {
                     System.Console.WriteLine(ex);
 

@@ -115,7 +115,7 @@ namespace GarsaLix.ViewModels.Huller
                 // The description from the report list becomes the viewer's title.
                 await Application.Current.MainPage.Navigation.PushAsync(new PDFViewer(report, selectedReport.GrowerReportDescription));
             }
-            catch (ApiResponseException ex)
+            catch (GarsaLix.ApiResponseException ex)
             {
                 System.Console.WriteLine(ex);
 

@@ -70,7 +70,7 @@ namespace GarsaLix.ViewModels.Huller
 
                 await Application.Current.MainPage.Navigation.PushAsync(new PDFViewer(result, "Run Report"));
             }
-            catch (ApiResponseException ex)
+            catch (GarsaLix.ApiResponseException ex)
             {
                 System.Console.WriteLine(ex);
 

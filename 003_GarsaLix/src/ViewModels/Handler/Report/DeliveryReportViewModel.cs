@@ -49,7 +49,7 @@ namespace GarsaLix.ViewModels.Handler.Report
 
                     await Application.Current.MainPage.Navigation.PushAsync(new PDFViewer(pdf, report.Description));
                 }
-                catch (ApiResponseException e)
+                catch (GarsaLix.ApiResponseException e)
                 {
                     Console.WriteLine(e);
                     await Application.Current.MainPage?.DisplayAlert("Error", e.Message, "OK");

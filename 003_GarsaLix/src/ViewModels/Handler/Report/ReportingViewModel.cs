@@ -73,9 +73,9 @@ namespace GarsaLix.ViewModels.Handler.Report
                             await Application.Current.MainPage?.DisplayAlert("Disabled", "Your handler has disabled the feature", "OK");
                            return;
                         }
-                        // Interactive reports open the delivery page; every other type is
+                        // Parameterized reports open the delivery page; every other type is
                         // downloaded as bytes and shown in the PDF viewer.
-                        if (report.Type == HandlerReport.ReportType.Interactive)
+                        if (report.Type == HandlerReport.ReportType.Parameterized)
                         {
                             await Xamarin.Forms.Shell.Current.GoToAsync($"Handler/{nameof(DeliveryReportPage)}?growerID={_growerID}");
                         }
@@ -86,7 +86,7 @@ namespace GarsaLix.ViewModels.Handler.Report
                             await Application.Current.MainPage.Navigation.PushAsync(new PDFViewer(response, report.Description));
                         }
                     }
-                    catch (ApiResponseException arex)
+                    catch (GarsaLix.ApiResponseException arex)
                     {
                         Console.WriteLine(arex);
                         await Application.Current.MainPage?.DisplayAlert("Error", arex.Message, "OK");

@@ -87,7 +87,7 @@ namespace GarsaLix.ViewModels.Handler.Shipment
 
                     await Application.Current.MainPage.Navigation.PushAsync(new MediaViewer(mediaVM));
                 }
-                catch (ApiResponseException e)
+                catch (GarsaLix.ApiResponseException e)
                 {
                     Console.WriteLine(e);
                     await Application.Current.MainPage?.DisplayAlert("Error", e.Message, "OK");
