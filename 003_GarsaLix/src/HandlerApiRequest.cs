@@ -256,7 +256,7 @@ namespace GarsaLix
                     return "Unable to authenticate your device at this time.";
                 case HttpStatusCode.ServiceUnavailable:
                     return "The Harvest Ledger Live Data server is currently down for maintenance.  Please try again later.";
-                case HttpStatusCode.TooManyRequests:
+                case (HttpStatusCode)429:
                     return "You have exceeded the maximum number of requests allowed";
                 default:
                     return $"An error has occurred, please try again. ({(int)statusCode})";

@@ -1,4 +1,5 @@
 using GarsaLix.Services;
+using GarsaLix.Views.Huller;
 using System;
 using System.Net;
 using System.Threading.Tasks;

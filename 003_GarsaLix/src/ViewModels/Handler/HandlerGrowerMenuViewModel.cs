@@ -1,5 +1,8 @@
 using System;
 using GarsaLix.Views.Handler;
+using GarsaLix.Views.Handler.Contract;
+using GarsaLix.Views.Handler.USDA;
+using GarsaLix.Views.Handler.Shipment;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using MIVETIX.DataModels.Read;
@@ -181,7 +184,7 @@ namespace GarsaLix.ViewModels.Handler
                 }
                 else if (menu.Key == "Reports")
                 {
-                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(Report.ReportPage)}?growerID={_growerID}");
+                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(Views.Handler.Report.ReportPage)}?growerID={_growerID}");
                 }
             });
         }

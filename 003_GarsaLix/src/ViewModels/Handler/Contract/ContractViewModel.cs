@@ -1,5 +1,6 @@
 using MIVETIX.DataModels.Read.Handler;
 using GarsaLix.Views;
+using GarsaLix.Views.Handler.Contract;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

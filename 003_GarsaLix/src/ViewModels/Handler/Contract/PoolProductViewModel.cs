@@ -1,5 +1,6 @@
 using MIVETIX.DataModels.Read.Handler;
 using GarsaLix.Views;
+using GarsaLix.Views.Handler.Contract;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

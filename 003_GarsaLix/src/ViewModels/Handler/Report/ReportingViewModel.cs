@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using MIVETIX.DataModels.Read.Handler;
 using GarsaLix.Views;
+using GarsaLix.Views.Handler.Report;
 using Xamarin.Forms;
 
 namespace GarsaLix.ViewModels.Handler.Report

@@ -1,5 +1,6 @@
 using System;
 using GarsaLix.Views.Handler;
+using GarsaLix.Views.Handler.Shipment;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Windows.Input;

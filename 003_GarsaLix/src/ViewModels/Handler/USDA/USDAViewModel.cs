@@ -1,6 +1,7 @@
 using MIVETIX.DataModels.Read.Handler;
 using GarsaLix.Views;
 using GarsaLix.Views.Handler;
+using GarsaLix.Views.Handler.USDA;
 using System;
 using System.Collections.Generic;
 using System.Linq;
