@@ -3,7 +3,7 @@ using GarsaLix.Services;
 using Android.Content;
 using Android.App;
 
-[assembly: Xamarin.Forms.Dependency(typeof(LegacyLogin))]
+[assembly: Xamarin.Forms.Dependency(typeof(GarsaLix.Droid.LegacyLogin))]
 namespace GarsaLix.Droid
 {
     /// <summary>

@@ -2,6 +2,7 @@ using GarsaLix.Services;
 using Android.App;
 using Android.Widget;
 
+[assembly: Xamarin.Forms.Dependency(typeof(GarsaLix.Droid.Message))]
 namespace GarsaLix.Droid
 {
     public class Message : IMessage

@@ -1,0 +1,14 @@
+// Stand-in for Xamarin.Android.Net.AndroidClientHandler (Mono.Android): a plain HttpClientHandler
+// with the two hooks 004's unused IgnoreSSLClientHandler overrides; the hooks are never called here.
+using System.Net.Http;
+using Javax.Net.Ssl;
+
+namespace Xamarin.Android.Net
+{
+    public class AndroidClientHandler : HttpClientHandler
+    {
+        protected virtual SSLSocketFactory ConfigureCustomSSLSocketFactory(HttpsURLConnection connection) => null;
+
+        protected virtual IHostnameVerifier GetSSLHostnameVerifier(HttpsURLConnection connection) => null;
+    }
+}
