@@ -123,7 +123,7 @@ namespace GarsaLix.ViewModels.Huller
             if (Equals(_image, value))
                 return;
             _image = value;
-            NotifyPropertyChanged();
+            NotifyPropertyChanged(nameof(Image));
         }
     }
 }

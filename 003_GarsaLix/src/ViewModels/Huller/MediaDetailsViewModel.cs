@@ -38,7 +38,7 @@ namespace GarsaLix.ViewModels.Huller
             if (Equals(_media, value))
                 return;
             _media = value;
-            NotifyPropertyChanged();
+            NotifyPropertyChanged(nameof(Media));
         }
 
         private void SetImageSource(ImageSource value)
@@ -46,7 +46,7 @@ namespace GarsaLix.ViewModels.Huller
             if (Equals(_imageSource, value))
                 return;
             _imageSource = value;
-            NotifyPropertyChanged();
+            NotifyPropertyChanged(nameof(ImageSource));
         }
 
         private ImageSource GetImageSource(byte[] source)

@@ -93,7 +93,7 @@ namespace GarsaLix.ViewModels.Huller
             if (string.Equals(_turnoutDescription, value))
                 return;
             _turnoutDescription = value;
-            NotifyPropertyChanged();
+            NotifyPropertyChanged(nameof(TurnoutDescription));
         }
 
         private void SetImage(ImageSource value)
@@ -101,7 +101,7 @@ namespace GarsaLix.ViewModels.Huller
             if (Equals(_image, value))
                 return;
             _image = value;
-            NotifyPropertyChanged();
+            NotifyPropertyChanged(nameof(Image));
         }
     }
 }
