@@ -88,7 +88,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void ChartsAreBlankWhenTheGrowerHasNoLoadWeightEvenWithRuns()
+        public void ChartsAreHiddenWhenTheGrowerHasNoLoadWeightEvenWithRuns()
         {
             using var s = new Session();
             s.Server.State.Data.Hullers[0].Loads.RemoveAll(l => l.GrowerID == 102);
@@ -97,6 +97,8 @@ namespace GarsaLix.Tests
             Assert.Contains("Loads (0)", menu);
             Assert.Contains("Runs (1)", menu);
             Assert.DoesNotContain("Butte/Padre", menu);
+            Assert.DoesNotContain("Variety By Delivery Weight", menu);
+            Assert.DoesNotContain("Variety By Meat Weight", menu);
         }
 
         [Fact]
