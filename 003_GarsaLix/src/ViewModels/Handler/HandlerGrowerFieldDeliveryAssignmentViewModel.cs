@@ -77,7 +77,7 @@ namespace GarsaLix.ViewModels.Handler
                 return;
 
             _growerFieldAssignments = value;
-            NotifyPropertyChanged();
+            NotifyPropertyChanged(nameof(GrowerFieldAssignments));
         }
 
         private void SetTotalDeliveryWeight(int value)
@@ -86,7 +86,7 @@ namespace GarsaLix.ViewModels.Handler
                 return;
 
             _TotalDeliveryWeight = value;
-            NotifyPropertyChanged();
+            NotifyPropertyChanged(nameof(TotalDeliveryWeight));
         }
     }
 }
