@@ -175,9 +175,16 @@ namespace GarsaLix.Device
                 return button == null ? ((Action)null, "no such button on the alert") : (() => dialog.Choose(button), null);
             }
 
+            // "text #N": the Nth tappable text that contains it (say, the second "View" of a grid row).
+            int nth = 1;
+            var numbered = System.Text.RegularExpressions.Regex.Match(text, @"^(.*\S)\s+#(\d+)$");
+            if (numbered.Success)
+                (text, nth) = (numbered.Groups[1].Value, int.Parse(numbered.Groups[2].Value));
             var tappable = screen.Items.Where(i => i.Tap != null).ToList();
-            var item = tappable.FirstOrDefault(i => i.Text.Contains(text, StringComparison.Ordinal))
-                ?? tappable.FirstOrDefault(i => i.Text.Contains(text, StringComparison.OrdinalIgnoreCase));
+            var matches = tappable.Where(i => i.Text.Contains(text, StringComparison.Ordinal)).ToList();
+            if (matches.Count == 0)
+                matches = tappable.Where(i => i.Text.Contains(text, StringComparison.OrdinalIgnoreCase)).ToList();
+            var item = matches.ElementAtOrDefault(nth - 1);
             if (item != null)
                 return (item.Tap, null);
 
