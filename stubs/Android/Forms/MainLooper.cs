@@ -132,6 +132,8 @@ namespace Xamarin.Forms.Platform.Android
         void Loop()
         {
             SetSynchronizationContext(this);
+            // The phone's language: US English, whatever the locale of the machine it runs on.
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
             while (true)
             {
                 (SendOrPostCallback callback, object state) message;
