@@ -21,6 +21,13 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
+        public void ExcessiveMoisturePercentKeepsItsFractionAndIsZeroWithoutGrossWeight()
+        {
+            Assert.Equal(3.7m, new USDACertificate { ExcessiveMoisture = 37, GrossWeight = 1000 }.ExcessiveMoisturePercent);
+            Assert.Equal(0m, new USDACertificate { ExcessiveMoisture = 37, GrossWeight = 0 }.ExcessiveMoisturePercent);
+        }
+
+        [Fact]
         public void PoolPaymentPricesAreDollarsInItemOrder()
         {
             CultureInfo.CurrentCulture = new CultureInfo("fr-FR");

@@ -43,10 +43,9 @@ namespace MIVETIX.DataModels.Read.Handler
         public decimal? ForeignMaterialWithoutShellPercent { get; set; }
 
         /// <summary>
-        /// Integer division truncates before the decimal conversion, so 37 over 1000 gives 3, not
-        /// 3.7. A GrossWeight of 0 throws DivideByZeroException.
+        /// Decimal division keeps the fraction, so 37 over 1000 gives 3.7. A GrossWeight of 0 gives 0.
         /// </summary>
-        public decimal ExcessiveMoisturePercent { get { return (ExcessiveMoisture * 100) / GrossWeight; } }
+        public decimal ExcessiveMoisturePercent { get { return GrossWeight == 0 ? 0 : (ExcessiveMoisture * 100m) / GrossWeight; } }
 
         public int AssignedWeight { get; set; }
 
