@@ -61,6 +61,10 @@ namespace GarsaLix.Tests
             s.Start();
             s.Do("wait Enable Notifications?", "tap NO", "wait Maria Alvarez");
             Assert.Equal(refreshed, Stored(LocalStorage.GetAuthToken));
+
+            s.Server.Settings.MinAppVersion = "none"; // no version to compare: no prompt, start goes on
+            s.Start();
+            Assert.DoesNotContain("Update Available", s.Do("wait Enable Notifications?", "tap NO", "wait Maria Alvarez"));
         }
 
         [Fact]

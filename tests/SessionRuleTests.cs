@@ -68,16 +68,17 @@ namespace GarsaLix.Tests
             await Assert.ThrowsAsync<ApiResponseException>(() => HandlerApiRequest.PerformRequestAsync<List<Grower>>(1, "Growers"));
             Assert.Equal(4, refreshes);
 
-            // A refresh that works replays the call once; expired again, one failed refresh ends it.
+            // A refresh that works replays the call once; expired again, it ends without another refresh.
             refreshes = 0;
             refresh = n => n == 1 ? Reply(200, "\"auth-2\"") : Reply(500, "");
             ex = await Assert.ThrowsAsync<ApiResponseException>(() => login.GetUserFullName("refresh-1"));
-            Assert.Equal(2, refreshes);
+            Assert.Equal("Authentication Expired", ex.Message);
+            Assert.Equal(1, refreshes);
             Assert.Equal("auth-2", await LocalStorage.GetAuthToken());
             refreshes = 0;
             ex = await Assert.ThrowsAsync<ApiResponseException>(() => HandlerApiRequest.PerformRequestAsync<List<Grower>>(1, "Growers"));
-            Assert.Equal("An error has occurred, please try again. (500)", ex.Message);
-            Assert.Equal(2, refreshes);
+            Assert.Equal(HandlerApiRequest.MakeUserFriendly(HttpStatusCode.Gone), ex.Message);
+            Assert.Equal(1, refreshes);
         }
 
         [Fact]
@@ -117,6 +118,9 @@ namespace GarsaLix.Tests
             await LocalStorage.SaveRefreshToken("refresh-2");
             await LocalStorage.SaveAuthToken("auth-2");
             Assert.True(LocalStorage.DeleteCredentials());
+            Assert.False(await LocalStorage.IsAutoLogin());
+            await LocalStorage.SaveRefreshToken("refresh-3"); // and no auth token
+            LocalStorage.DeleteCredentials();
             Assert.False(await LocalStorage.IsAutoLogin());
             Assert.Equal("device-1", await LocalStorage.GetDeviceUniqueID());
 

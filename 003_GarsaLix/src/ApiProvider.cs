@@ -307,10 +307,11 @@ namespace GarsaLix
 
 
                         // Error bodies are decrypted too, because the expiry marker and the server
-                        // message are both read from the decrypted text.
+                        // message are both read from the decrypted text. A replayed call that is
+                        // expired again is not refreshed again: it throws.
                         if (!response.IsSuccessStatusCode)
                         {
-                            if (result == "Authentication Expired")
+                            if (result == "Authentication Expired" && allowRetry)
                                 return await RefreshAndRetry(async () => await PerformRequestInternal(endpoint, parameters, false), allowRetry ? 3 : -1);
 
                             throw new ApiResponseException(response.StatusCode, result);

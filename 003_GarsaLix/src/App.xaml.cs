@@ -31,7 +31,7 @@ namespace GarsaLix
 
         protected override void OnResume()
         {
-            Globals.IsAppInForeground = false;
+            Globals.IsAppInForeground = true;
         }
     }
 }

@@ -89,10 +89,10 @@ namespace GarsaLix
                 }
                 else if (!response.IsSuccessStatusCode)
                 {
-                    if (response.StatusCode == HttpStatusCode.Gone)
+                    if (response.StatusCode == HttpStatusCode.Gone && allowRetry)
                     {
-                        // The retry is made with allowRetry false, so a second 410 refreshes with
-                        // a retry count of -1 and throws on the first failed refresh.
+                        // The retry is made with allowRetry false, so a second 410 is not
+                        // refreshed again and throws below.
                         return await RefreshAndRetry<byte[]>(async () => await ReportRequestInternal<byte[]>(url, false), allowRetry ? 3 : -1);
                     }
                     else if (response.StatusCode == HttpStatusCode.Forbidden)
@@ -210,9 +210,10 @@ namespace GarsaLix
                 }
                 else if (!response.IsSuccessStatusCode)
                 {
-                    if (response.StatusCode == HttpStatusCode.Gone)
+                    if (response.StatusCode == HttpStatusCode.Gone && allowRetry)
                     {
-                        // Access token expired, attempt to get a new one
+                        // Access token expired, attempt to get a new one; a replay expired again
+                        // throws below
                         return await RefreshAndRetry(async () => await PerformRequestInternal<T>(url, false), allowRetry ? 3 : -1);
                     }
                     else if (response.StatusCode == HttpStatusCode.Forbidden)

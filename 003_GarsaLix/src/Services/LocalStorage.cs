@@ -108,9 +108,9 @@ namespace GarsaLix.Services
 
         public static bool DeleteCredentials()
         {
-            // The && short-circuits, so the refresh token is not removed if removing the auth
-            // token returns false.
-            return SecureStorage.Remove(AUTH_TOKEN) && SecureStorage.Remove(REFRESH_TOKEN);
+            // The non-short-circuit & removes the refresh token even when no auth token is stored;
+            // true only when both were removed.
+            return SecureStorage.Remove(AUTH_TOKEN) & SecureStorage.Remove(REFRESH_TOKEN);
         }
 
         public static bool DeleteDeviceUniqueID()

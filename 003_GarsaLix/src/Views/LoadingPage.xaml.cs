@@ -39,11 +39,20 @@ namespace GarsaLix.Views
 
                 // The server expects 2 for Android and 1 for every other platform.
                 int os = (Xamarin.Forms.Device.RuntimePlatform == "Android" ? 2 : 1);
-                string minimumVersion = await ApiProvider.Get<MIVETIX.Api.General.IDeviceModule>().GetAppMinimumVersion(os);
-                
-                // Both strings must parse as numbers, or the general catch shows the
-                // authentication error. For example, "2.3" below "2.4" triggers the prompt.
-                if (Convert.ToDouble(Globals.AppVersion) < Convert.ToDouble(minimumVersion))
+                string minimumVersion = null;
+                try
+                {
+                    minimumVersion = await ApiProvider.Get<MIVETIX.Api.General.IDeviceModule>().GetAppMinimumVersion(os);
+                }
+                catch (Exception versionEx)
+                {
+                    // Without a minimum version there is no update prompt, and start goes on to login.
+                    ErrorHandling.Log(versionEx);
+                }
+
+                // Versions compare part by part, whatever the device's culture: "2.3" below "2.4",
+                // or "1.9" below "1.10", triggers the prompt. One that is not a version skips it.
+                if (Version.TryParse(Globals.AppVersion, out Version appVersion) && Version.TryParse(minimumVersion, out Version minVersion) && appVersion < minVersion)
                 {
                     bool result = await Application.Current.MainPage.DisplayAlert("Update Available", "There is a newer update available would you like to update?", "OK", "Cancel");
                     // Whatever the user picks, startup continues to login afterwards. OK only
@@ -274,10 +283,9 @@ namespace GarsaLix.Views
             {
                 if (authToken == null || !isTokenValid)
                 {
-                    // This request reads both values from storage again instead of using the
-                    // locals, so the Globals fallback for the refresh token does not reach this
-                    // call.
-                    authToken = await ApiProvider.Get<MIVETIX.Api.General.ILoginModule>().RequestAuthToken(await LocalStorage.GetDeviceUniqueID(), await LocalStorage.GetRefreshToken());
+                    // This request uses the locals, so the Globals fallback for the refresh token
+                    // reaches this call.
+                    authToken = await ApiProvider.Get<MIVETIX.Api.General.ILoginModule>().RequestAuthToken(deviceUniqueID, refreshToken);
                     ApiProvider.SetAuthToken(authToken);
                     await LocalStorage.SaveAuthToken(authToken);
                 }
