@@ -1,4 +1,7 @@
+using System.Linq;
 using System.Text.RegularExpressions;
+using GarsaLix.ViewModels;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace GarsaLix.Tests
@@ -57,12 +60,18 @@ namespace GarsaLix.Tests
             Assert.Contains("Alvarez Farms - Overview 2024", screen);
             foreach (var entry in new[] { "Contracts", "USDAs", "Shipments", "Reports", "Nonpareil 68.69", "Monterey 31.31", "Inshell 66.77" })
                 Assert.Contains(entry, screen);
+
+            // A grower without a name still opens the pages of its menu.
+            s.Server.State.Data.Handlers[0].Growers.Single(g => g.ID == 202).Name = null;
+            screen = s.Do("back", "wait Total | 89,600 lbs", "tap East 40", "wait Overview 2024", "tap Contracts", "wait C-2024-511");
         }
 
         [Fact]
         public void J20_ContractTermsOpenPoolProductsPaymentsOrSchedule()
         {
             using var s = new Session();
+            var inshell = s.Server.State.Data.Handlers[0].Contracts.Single(t => t.ID == 7002).PoolProducts.Single(p => p.ProductType == "Inshell");
+            inshell.Variety = "Butte & Padre"; // a variety that a query string must escape
             s.LogIn();
             var screen = s.Do("tap Westside", "wait West Block", "tap Alvarez Farms", "wait Nonpareil 100", "tap Contracts", "wait W-2024-601",
                 "tap Pool Products", "wait Disabled");
@@ -72,7 +81,7 @@ namespace GarsaLix.Tests
             Assert.Matches(new Regex(@"C-2024-501 \| Nonpareil \| Shelled \| .2\.60/lb \| 21,500 lbs / 20,000 lbs \| 12/31/2024 \| Payment Schedule"), screen);
             Assert.Contains("C-2024-502 | N/A | N/A | N/A | 19,950 lbs / 19,950 lbs | N/A | N/A | Pool Products", screen);
 
-            screen = s.Do("tap Pool Products", "wait C-2024-502 - Seasonal Pool", "wait 3,200", "tap Inshell", "wait Monterey - Inshell");
+            screen = s.Do("tap Pool Products", "wait C-2024-502 - Seasonal Pool", "wait 3,200", "tap Inshell", "wait Butte & Padre - Inshell");
             Assert.Matches(new Regex(@"Advance \| .1\.25\nProgress \| .0\.70\n"), screen);
 
             screen = s.Do("back", "wait Seasonal Pool", "back", "wait C-2024-503", "tap Payment Schedule", "wait C-2024-501 - Payment Schedule");
@@ -93,7 +102,10 @@ namespace GarsaLix.Tests
             screen = s.Do("tap View #2", "wait USDA # USDA-24-8001");
             Assert.Contains("(image)", screen);
 
-            screen = s.Do("back", "wait USDA-24-8003", "tap View #5", "wait USDA # USDA-24-8003 Bins", "wait B-2001");
+            s.Do("back", "wait USDA-24-8003");
+            s.Server.State.Data.Handlers[0].USDACertificates.RemoveAll(u => u.ID == 8002); // its scan request finds nothing
+            s.Do("tap View #4", "wait An error has occurred", "tap OK");
+            screen = s.Do("tap View #5", "wait USDA # USDA-24-8003 Bins", "wait B-2001");
             Assert.Contains("M-24-0003 | B-2001 | 10,050 | 250 | 9,800", screen);
         }
 
@@ -113,6 +125,10 @@ namespace GarsaLix.Tests
 
             screen = s.Do("back", "wait M-24-0002", "tap View #2", "wait Manifest # M-24-0001");
             Assert.Equal(2, Regex.Matches(screen, @"\(image\)").Count);
+            var reads = HullerJobTests.ReadTwice((MediaViewerViewModel)FormsPlatform.CurrentPage.BindingContext);
+            Assert.Equal(4, reads.Count);
+            Assert.NotEmpty(reads[2]);
+            Assert.Equal(reads[2], reads[3]);
         }
 
         [Fact]

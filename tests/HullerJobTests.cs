@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading;
+using GarsaLix.ViewModels;
 using Telerik.XamarinForms.PdfViewer;
 using UglyToad.PdfPig;
 using Xamarin.Forms;
@@ -18,6 +21,18 @@ namespace GarsaLix.Tests
             if (element is T found)
                 return found;
             return ((IElementController)element).LogicalChildren.Select(OnScreen<T>).FirstOrDefault(e => e != null);
+        }
+
+        /// <summary>Every image the viewer on screen shows, each read twice, as a re-layout reads it again.</summary>
+        internal static List<byte[]> ReadTwice(MediaViewerViewModel viewer)
+        {
+            static byte[] Read(ImageSource source)
+            {
+                using var copy = new MemoryStream();
+                ((StreamImageSource)source).Stream(CancellationToken.None).Result.CopyTo(copy);
+                return copy.ToArray();
+            }
+            return (viewer.Images ?? new[] { viewer.Image }).SelectMany(image => new[] { Read(image), Read(image) }).ToList();
         }
 
         static string ToGrower(Session s, string grower = "Alvarez Farms") =>
@@ -113,6 +128,9 @@ namespace GarsaLix.Tests
             Assert.Contains("| 37,300 | Requested\n", loads);
 
             Assert.Contains("(image)", s.Do("tap Scan", "wait Load # FT-24-1001"));
+            var reads = ReadTwice((MediaViewerViewModel)FormsPlatform.CurrentPage.BindingContext);
+            Assert.NotEmpty(reads[0]);
+            Assert.Equal(reads[0], reads[1]);
 
             s.Do("back", "wait FT-24-1002", "tap Request", "wait Media Request Sucessful", "tap OK");
             var request = Assert.Single(s.Server.State.MediaRequests);

@@ -22,9 +22,9 @@ namespace GarsaLix.UserControl
             {
                 if (sysFontSize >= 1)
                 {
-                    // On Android the fractional part of the scale sets the growth, so 1.3 gives
-                    // 14.4 + 30% of 14.4 = 18.72. A whole number such as 2.0 adds nothing.
-                    fontSizes += sysFontSize * 100 % 100 * fontSizes / 100;
+                    // On Android the part of the scale above 1 sets the growth, so 1.3 gives
+                    // 14.4 + 30% of 14.4 = 18.72, and 2.0 gives 14.4 + 100% of 14.4 = 28.8.
+                    fontSizes += (sysFontSize * 100 - 100) * fontSizes / 100;
                 }
                 else
                 {

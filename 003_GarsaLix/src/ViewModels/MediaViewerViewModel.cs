@@ -131,10 +131,8 @@ namespace GarsaLix.ViewModels
             Title =
             title;
 
-            var stream = new MemoryStream(source);
-            // The factory returns the same stream each time, so a second read starts wherever the
-            // previous read stopped.
-            Image = ImageSource.FromStream(() => stream);
+            // The factory returns a new stream each time, so every read starts at the first byte.
+            Image = ImageSource.FromStream(() => new MemoryStream(source));
             
             IsSingleMedia = true;
 
@@ -157,11 +155,10 @@ namespace GarsaLix.ViewModels
             Title =
                 title;
 
-            // Each closure captures its own stream because stream is declared inside the loop.
+            // Each closure captures its own bytes and opens a new stream on every call.
             foreach(var source in sources)
             {
-                var stream = new MemoryStream(source);
-                lst.Add(ImageSource.FromStream(() => stream));
+                lst.Add(ImageSource.FromStream(() => new MemoryStream(source)));
             }
             Images = lst;
 

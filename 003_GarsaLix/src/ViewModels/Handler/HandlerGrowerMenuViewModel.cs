@@ -172,15 +172,15 @@ namespace GarsaLix.ViewModels.Handler
                 {
                     // The grower name is escaped so spaces or ampersands in it do not break the
                     // query string.
-                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ContractPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName)}");
+                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ContractPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
                 }
                 else if (menu.Key == "USDAs")
                 {
-                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(USDATabletPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName)}");
+                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(USDATabletPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
                 }
                 else if (menu.Key == "Shipments")
                 {
-                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ManifestPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName)}");
+                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ManifestPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
                 }
                 else if (menu.Key == "Reports")
                 {

@@ -131,11 +131,11 @@ namespace GarsaLix.ViewModels.Huller
 
 			if (string_value.Key == "Loads")
 			{
-				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.LoadsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName)}");
+				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.LoadsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
 			}
 			else if (string_value.Key == "Runs")
 			{
-				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.RunsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName)}");
+				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.RunsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
 			}
 			else if (string_value.Key == "Media")
 			{

@@ -55,8 +55,7 @@ namespace GarsaLix.ViewModels.Huller
             if (source == null)
                 return null;
 
-            var stream = new System.IO.MemoryStream(source);
-            return ImageSource.FromStream(() => stream);
+            return ImageSource.FromStream(() => new System.IO.MemoryStream(source));
         }
     }
 }

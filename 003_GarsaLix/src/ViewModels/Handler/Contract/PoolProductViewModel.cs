@@ -55,9 +55,9 @@ namespace GarsaLix.ViewModels.Handler.Contract
                 return;
 
             // The whole product is passed as JSON in the query string, alongside variety and
-            // product type for the next page's title.
+            // product type for the next page's title, each escaped as the page unescapes them.
             var serializedProduct = JsonConvert.SerializeObject(poolProduct);
-            await Xamarin.Forms.Shell.Current.GoToAsync($"Handler/{nameof(ProductPaymentPage)}?poolProduct=" + serializedProduct + "&variety=" + poolProduct.Variety + "&productType=" + poolProduct.ProductType);
+            await Xamarin.Forms.Shell.Current.GoToAsync($"Handler/{nameof(ProductPaymentPage)}?poolProduct=" + Uri.EscapeDataString(serializedProduct) + "&variety=" + Uri.EscapeDataString(poolProduct.Variety ?? "") + "&productType=" + Uri.EscapeDataString(poolProduct.ProductType ?? ""));
         }
 
         private IEnumerable<PoolProduct> _poolProducts;

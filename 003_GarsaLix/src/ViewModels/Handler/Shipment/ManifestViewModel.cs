@@ -111,12 +111,12 @@ namespace GarsaLix.ViewModels.Handler.Shipment
             var shipments = await HandlerApiRequest.PerformRequestAsync<IEnumerable<MIVETIX.DataModels.Read.Handler.Shipment>>(
                 Globals.HandlerID, "grower/{0}/Shipments?cropYear={1}", _growerID, Globals.CropYear);
 
-            // RecordsExist is computed before the loop, and the loop below iterates shipments
-            // without a null check.
+            // RecordsExist is computed before the loop; a null result (no shipments) loops over
+            // nothing.
             RecordsExist = shipments != null && shipments.Count() > 0;
             
             var manifests = new List<ManifestWrapperModel>();
-            foreach (var ship in shipments)
+            foreach (var ship in shipments ?? Enumerable.Empty<MIVETIX.DataModels.Read.Handler.Shipment>())
             {
                 foreach (var manifest in ship.Manifests)
                 {

@@ -65,17 +65,31 @@ namespace GarsaLix.ViewModels.Handler.USDA
         {
             get => new Command(async param =>
             {
-                IsLoading = true;
-                // The parameter must be a USDACertificate; any other value makes this line throw.
-                var id = (param as USDACertificate).ID;
+                try
+                {
+                    IsLoading = true;
+                    // The parameter must be a USDACertificate; any other value makes this line throw.
+                    var id = (param as USDACertificate).ID;
 
-                var image = await HandlerApiRequest.PerformRequestAsync<USDAImage>(Globals.HandlerID, "USDACertificates/{0}?mediaID=s", id);
-                var mediaVM = new MediaViewerViewModel(image.ImageData, $"USDA # {image.CertificateNumber}");
+                    var image = await HandlerApiRequest.PerformRequestAsync<USDAImage>(Globals.HandlerID, "USDACertificates/{0}?mediaID=s", id);
+                    var mediaVM = new MediaViewerViewModel(image.ImageData, $"USDA # {image.CertificateNumber}");
 
-                await Application.Current.MainPage.Navigation.PushAsync(new MediaViewer(mediaVM));
-                // IsLoading is reset only after the page push completes, and a failed request
-                // leaves it set because there is no try/finally here.
-                IsLoading = false;
+                    await Application.Current.MainPage.Navigation.PushAsync(new MediaViewer(mediaVM));
+                }
+                catch (GarsaLix.ApiResponseException e)
+                {
+                    await Application.Current.MainPage?.DisplayAlert("Error", e.Message, "OK");
+                }
+                catch (Exception)
+                {
+                    // A missing or empty image (no scan) lands here.
+                    await Application.Current.MainPage?.DisplayAlert("Error", "An error has occurred", "OK");
+                }
+                finally
+                {
+                    // Runs on every path, so a failed request does not leave the spinner on.
+                    IsLoading = false;
+                }
             });
         }
 
