@@ -8,6 +8,7 @@ using MIVETIX.DataModels.Read;
 using Plugin.PushNotification;
 using StandIn;
 using Telerik.XamarinForms.PdfViewer;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace GarsaLix.Tests
@@ -136,6 +137,11 @@ namespace GarsaLix.Tests
 
             s.Do("notify Message=Run weighed NotificationType=2");
             Assert.Single(Push.ShownNotifications);
+            Assert.DoesNotContain("CRASH", s.Do("notify Message=Run weighed NotificationType=2 priority=normal"));
+
+            // Back from the background, the app is in the foreground again.
+            MainLooper.Current.Invoke(() => { Xamarin.Forms.Application.Current.SendSleep(); Xamarin.Forms.Application.Current.SendResume(); });
+            Assert.True(Globals.IsAppInForeground);
         }
 
         [Fact]
@@ -149,7 +155,12 @@ namespace GarsaLix.Tests
             Assert.Equal(Documents.Png(Guid.Parse("00000000-0000-0000-0000-000000005001").GetHashCode(), 640, 480),
                 File.ReadAllBytes(Path.Combine(s.DataDir, "print", "Print Image.png")));
 
-            var pdf = s.Do("back", "back", "wait Runs (2)", "tap Runs", "wait 3001", "tap View", "wait PDF document", "tap Print");
+            var target = Directory.CreateDirectory(Path.Combine(s.DataDir, "print", "Print Report.pdf")); // the print file cannot be opened
+            var failed = s.Do("back", "back", "wait Runs (2)", "tap Runs", "wait 3001", "tap View", "wait PDF document", "tap Print");
+            Assert.Contains("PRINT FAILED Print Report", failed);
+            Assert.DoesNotContain("Alert", failed);
+            target.Delete();
+            var pdf = s.Do("tap Print");
             Assert.Contains("PRINTED Print Report", pdf);
             var viewer = (RadPdfViewer)Xamarin.Forms.Shell.Current.CurrentPage.FindByName("pdfViewer");
             Assert.Equal(viewer.Source, File.ReadAllBytes(Path.Combine(s.DataDir, "print", "Print Report.pdf")));

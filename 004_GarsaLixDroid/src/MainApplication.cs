@@ -34,9 +34,9 @@ namespace GarsaLix.Droid
 
             CrossPushNotification.Current.OnNotificationReceived += (s, p) =>
             {
-                // Adds a "priority" entry to the data of every received notification; Add throws
-                // if the key is already there.
-                p.Data.Add("priority", "high");
+                // Sets a "priority" entry in the data of every received notification, replacing one
+                // that is already there.
+                p.Data["priority"] = "high";
             };
         }
     }

@@ -92,11 +92,15 @@ namespace GarsaLix.Droid
                 output.Write(this._bytes);
                 callback.OnWriteFinished(new PageRange[] { PageRange.AllPages });
             }
+            catch (Exception ex)
+            {
+                // The print service is told that writing failed, with the original error.
+                callback.OnWriteFailed(ex.Message);
+            }
             finally
             {
-                // If opening the stream throws, output is still null here and Close throws a
-                // NullReferenceException that replaces the original error.
-                output.Close();
+                // If opening the stream threw, output is still null and there is nothing to close.
+                output?.Close();
             }
         }
     }

@@ -1,7 +1,8 @@
 // Stand-in for Android.Print (Mono.Android): the print framework. PrintManager.Print runs the
 // app's PrintDocumentAdapter at once as the system print service would (OnLayout, then OnWrite
 // of all pages into a file descriptor) and "prints to PDF": the document goes to
-// <data folder>/print/<job name>.pdf and the screen shows "PRINTED <job name> -> <path> (<n> bytes)".
+// <data folder>/print/<job name>.pdf and the screen shows "PRINTED <job name> -> <path> (<n> bytes)",
+// or "PRINT FAILED <job name>: <error>" when the adapter reports that writing failed.
 using System.IO;
 using Android.OS;
 
@@ -20,6 +21,8 @@ namespace Android.Print
             var path = StandIn.DeviceState.DataPath("print", printJobName + ".pdf");
             var write = new PrintDocumentAdapter.WriteResultCallback();
             documentAdapter.OnWrite(new[] { PageRange.AllPages }, new ParcelFileDescriptor(path), cancellation, write);
+            if (write.Error != null)
+                StandIn.DeviceState.Show($"PRINT FAILED {printJobName}: {write.Error}");
             if (write.Pages == null)
                 return null;
             StandIn.DeviceState.Show($"PRINTED {printJobName} -> {path} ({new FileInfo(path).Length} bytes)");
@@ -105,6 +108,11 @@ namespace Android.Print
             internal PageRange[] Pages { get; private set; }
 
             public virtual void OnWriteFinished(PageRange[] pages) => Pages = pages;
+
+            /// <summary>Stand-in only: the error the adapter reported; null while none.</summary>
+            internal string Error { get; private set; }
+
+            public void OnWriteFailed(string error) => Error = error;
         }
     }
 }
