@@ -312,7 +312,7 @@ namespace GarsaLix
                         if (!response.IsSuccessStatusCode)
                         {
                             if (result == "Authentication Expired" && allowRetry)
-                                return await RefreshAndRetry(async () => await PerformRequestInternal(endpoint, parameters, false), allowRetry ? 3 : -1);
+                                return await RefreshAndRetry(async () => await PerformRequestInternal(endpoint, parameters, false), 3);
 
                             throw new ApiResponseException(response.StatusCode, result);
                         }

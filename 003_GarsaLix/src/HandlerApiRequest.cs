@@ -93,7 +93,7 @@ namespace GarsaLix
                     {
                         // The retry is made with allowRetry false, so a second 410 is not
                         // refreshed again and throws below.
-                        return await RefreshAndRetry<byte[]>(async () => await ReportRequestInternal<byte[]>(url, false), allowRetry ? 3 : -1);
+                        return await RefreshAndRetry<byte[]>(async () => await ReportRequestInternal<byte[]>(url, false), 3);
                     }
                     else if (response.StatusCode == HttpStatusCode.Forbidden)
                     {
@@ -214,7 +214,7 @@ namespace GarsaLix
                     {
                         // Access token expired, attempt to get a new one; a replay expired again
                         // throws below
-                        return await RefreshAndRetry(async () => await PerformRequestInternal<T>(url, false), allowRetry ? 3 : -1);
+                        return await RefreshAndRetry(async () => await PerformRequestInternal<T>(url, false), 3);
                     }
                     else if (response.StatusCode == HttpStatusCode.Forbidden)
                     {

@@ -54,11 +54,10 @@ namespace GarsaLix.ViewModels.Handler
         public HandlerGrowerMenuViewModel(int growerID, string growerName)
 		{
             _growerID = growerID;
-            // Title falls back to an empty string, but the unmodified name is kept separately and
-            // escaped into navigation queries.
+            // Title and the name escaped into navigation queries both fall back to an empty string.
             Title = growerName ?? "";
             Subtitle = $"Overview {CropYear}";
-            _growerName = growerName;
+            _growerName = growerName ?? "";
         }
         protected override async Task LoadData()
         {
@@ -172,15 +171,15 @@ namespace GarsaLix.ViewModels.Handler
                 {
                     // The grower name is escaped so spaces or ampersands in it do not break the
                     // query string.
-                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ContractPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
+                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ContractPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName)}");
                 }
                 else if (menu.Key == "USDAs")
                 {
-                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(USDATabletPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
+                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(USDATabletPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName)}");
                 }
                 else if (menu.Key == "Shipments")
                 {
-                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ManifestPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
+                    await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ManifestPage)}?growerID={_growerID}&growerName={Uri.EscapeDataString(_growerName)}");
                 }
                 else if (menu.Key == "Reports")
                 {

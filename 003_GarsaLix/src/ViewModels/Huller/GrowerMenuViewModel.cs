@@ -36,7 +36,7 @@ namespace GarsaLix.ViewModels.Huller
 			Title = growerName ?? "";
 			// CropYear is read in the constructor, before any load.
 			Subtitle = $"Overview {CropYear}";
-			_growerName = growerName;
+			_growerName = growerName ?? "";
 		}
 		private ObservableCollection<Chart> _varietiesByLoadWeight;
 		public ObservableCollection<Chart> VarietiesByLoadWeight
@@ -131,11 +131,11 @@ namespace GarsaLix.ViewModels.Huller
 
 			if (string_value.Key == "Loads")
 			{
-				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.LoadsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
+				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.LoadsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName)}");
 			}
 			else if (string_value.Key == "Runs")
 			{
-				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.RunsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName ?? "")}");
+				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.RunsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName)}");
 			}
 			else if (string_value.Key == "Media")
 			{
