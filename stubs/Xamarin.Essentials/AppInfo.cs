@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials.AppInfo (Android): the version is the versionName of the app's
-// AndroidManifest.xml, which the app (004) copies beside its assemblies.
+// AndroidManifest.xml, which the app (GarsaLix.Droid) copies beside its assemblies.
 using System;
 using System.IO;
 using System.Xml.Linq;

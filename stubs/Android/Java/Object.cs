@@ -1,4 +1,5 @@
-// Stand-in for Java.Lang.Object (Mono.Android): the base of the Java-bound classes 004 derives from.
+// Stand-in for Java.Lang.Object (Mono.Android): the base of the Java-bound classes GarsaLix.Droid
+// derives from.
 using System;
 
 namespace Java.Lang

@@ -1,6 +1,6 @@
 // Stand-in for Javax.Net.Ssl, Java.Security and Java.Security.Cert (Mono.Android): compile-only
-// surface for 004's unused MainActivity.IgnoreSSLClientHandler and PinnedCertVerification; no
-// TLS runs through these on the stand-in device.
+// surface for GarsaLix.Droid's unused MainActivity.IgnoreSSLClientHandler and
+// PinnedCertVerification; no TLS runs through these on the stand-in device.
 using System;
 
 namespace Javax.Net.Ssl

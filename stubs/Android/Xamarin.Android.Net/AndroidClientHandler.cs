@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Android.Net.AndroidClientHandler (Mono.Android): a plain HttpClientHandler
-// with the two hooks 004's unused IgnoreSSLClientHandler overrides; the hooks are never called here.
+// with the two hooks GarsaLix.Droid's unused IgnoreSSLClientHandler overrides; the hooks are never
+// called here.
 using System.Net.Http;
 using Javax.Net.Ssl;
 

@@ -1,6 +1,6 @@
 // Stand-in for the Android.App manifest attributes and enums (Mono.Android) with the named
-// properties 004 sets. The device finds the app's classes through them (Application, and the
-// Activity with MainLauncher = true).
+// properties GarsaLix.Droid sets. The device finds the app's classes through them (Application, and
+// the Activity with MainLauncher = true).
 using System;
 using Android.Content.PM;
 

@@ -1,5 +1,5 @@
-// Stand-in for Android.Content.PM (Mono.Android): the permission result and activity settings
-// enums 004 names.
+// Stand-in for Android.Content.PM (Mono.Android): the permission result and activity settings enums
+// GarsaLix.Droid names.
 using System;
 
 namespace Android.Content.PM

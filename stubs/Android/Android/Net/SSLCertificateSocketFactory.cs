@@ -1,5 +1,5 @@
 // Stand-in for Android.Net.SSLCertificateSocketFactory and SSLSessionCache (Mono.Android):
-// compile-only surface for 004's unused IgnoreSSLClientHandler.
+// compile-only surface for GarsaLix.Droid's unused IgnoreSSLClientHandler.
 using System;
 
 namespace Android.Net

@@ -1,4 +1,5 @@
-// Stand-in for Android.Runtime (Mono.Android): the binding attributes and handle ownership 004 names.
+// Stand-in for Android.Runtime (Mono.Android): the binding attributes and handle ownership
+// GarsaLix.Droid names.
 using System;
 
 namespace Android.Runtime
