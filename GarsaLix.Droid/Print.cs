@@ -48,12 +48,12 @@ namespace GarsaLix.Droid
     {
         string printFile { get; set; }
 
-        byte[] _bytes { get; set; }
+        byte[] Bytes { get; set; }
 
         public CustomAdapter(string path, byte[] bytes)
         {
             this.printFile = path;
-            this._bytes = bytes;
+            this.Bytes = bytes;
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace GarsaLix.Droid
             {
                 output = new Java.IO.FileOutputStream(destination.FileDescriptor);
 
-                output.Write(this._bytes);
+                output.Write(this.Bytes);
                 callback.OnWriteFinished(new PageRange[] { PageRange.AllPages });
             }
             catch (Exception ex)

@@ -13,9 +13,9 @@ namespace GarsaLix.Converters
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			var counter = 0;
-			var tmp = parameter as CollectionView;
+			var collectionView = parameter as CollectionView;
 			// With no items the counter is still 0, so the first-row colour is returned.
-			if (tmp.ItemsSource == null)
+			if (collectionView.ItemsSource == null)
 			{
 				if (Application.Current.RequestedTheme == OSAppTheme.Dark)
 				{
@@ -32,7 +32,7 @@ namespace GarsaLix.Converters
 
 			// Items are compared by reference, so an item missing from the source falls through
 			// with counter equal to the item count.
-			foreach (var line in tmp.ItemsSource)
+			foreach (var line in collectionView.ItemsSource)
 			{
 				// A linear scan per row makes binding cost grow with the square of the list
 				// length.

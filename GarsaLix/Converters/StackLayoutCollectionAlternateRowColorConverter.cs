@@ -13,9 +13,9 @@ namespace GarsaLix.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var counter = 0;
-            var tmp = parameter as StackLayout;
+            var stackLayout = parameter as StackLayout;
             // A null parameter or one that is not a StackLayout throws here.
-            foreach (var line in tmp.Children)
+            foreach (var line in stackLayout.Children)
             {
                 // Children are compared by reference; a value not found gets the colour for index
                 // Children.Count.

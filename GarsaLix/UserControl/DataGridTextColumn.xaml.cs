@@ -16,7 +16,7 @@ namespace GarsaLix.UserControl
 
             OSAppTheme cTheme = Application.Current.RequestedTheme;
             float sysFontSize = SystemFont.GetSystemFontSize();
-            double fontSizes = 14.4;
+            double fontSize = 14.4;
 
             if (DevicePlatform.Android == DeviceInfo.Platform)
             {
@@ -24,19 +24,19 @@ namespace GarsaLix.UserControl
                 {
                     // On Android the part of the scale above 1 sets the growth, so 1.3 gives
                     // 14.4 + 30% of 14.4 = 18.72, and 2.0 gives 14.4 + 100% of 14.4 = 28.8.
-                    fontSizes += (sysFontSize * 100 - 100) * fontSizes / 100;
+                    fontSize += (sysFontSize * 100 - 100) * fontSize / 100;
                 }
                 else
                 {
                     // Below 1 the value shrinks by the missing fraction, so 0.85 gives 14.4 - 15%
                     // of 14.4 = 12.24.
-                    fontSizes -= (100 - sysFontSize * 100) % 100 * fontSizes / 100;
+                    fontSize -= (100 - sysFontSize * 100) % 100 * fontSize / 100;
                 }
             }
             else
             {
                 // On other platforms the reported value is used directly as the point size.
-                fontSizes = Convert.ToDouble(sysFontSize);
+                fontSize = Convert.ToDouble(sysFontSize);
             }
 
             if (cTheme == OSAppTheme.Dark)
@@ -47,7 +47,7 @@ namespace GarsaLix.UserControl
                     CellContentStyle = new Telerik.XamarinForms.DataGrid.DataGridTextCellStyle()
                     {
                         TextColor = Color.FromHex("#DFFFFFFF"),
-                        FontSize = fontSizes
+                        FontSize = fontSize
                     };
             }
             else
@@ -56,7 +56,7 @@ namespace GarsaLix.UserControl
                     CellContentStyle = new Telerik.XamarinForms.DataGrid.DataGridTextCellStyle()
                     {
                         TextColor = Color.FromHex("#B0000000"),
-                        FontSize = fontSizes
+                        FontSize = fontSize
                     };
             }
         }

@@ -54,36 +54,36 @@ namespace GarsaLix.ViewModels
         /// <summary>
         /// Holds every huller row across all crop years; Hullers is the per-year slice of it.
         /// </summary>
-        public IEnumerable<HullerInformation> _hullersWithYears
+        public IEnumerable<HullerInformation> HullersWithYears
         {
             get { return hullersWithYears; }
             set
             {
-                if (object.Equals(this._hullersWithYears, value))
+                if (object.Equals(this.HullersWithYears, value))
                 {
                     return;
                 }
 
                 this.hullersWithYears = value;
-                this.NotifyPropertyChanged(nameof(this._hullersWithYears));
+                this.NotifyPropertyChanged(nameof(this.HullersWithYears));
             }
         }
 
         /// <summary>
         /// Holds every handler the grower has; each one lists the crop years it applies to.
         /// </summary>
-        public IEnumerable<HandlerInformation> _handlers
+        public IEnumerable<HandlerInformation> AllHandlers
         {
             get { return allHandlers; }
             set
             {
-                if (object.Equals(this._handlers, value))
+                if (object.Equals(this.AllHandlers, value))
                 {
                     return;
                 }
 
                 this.allHandlers = value;
-                this.NotifyPropertyChanged(nameof(this._handlers));
+                this.NotifyPropertyChanged(nameof(this.AllHandlers));
             }
         }
 
@@ -99,14 +99,14 @@ namespace GarsaLix.ViewModels
                 NotifyPropertyChanged(nameof(SelectedCropYear));
                 // Hullers carry one CropYear each, so the same huller can appear once per year in
                 // the full list.
-                Hullers = _hullersWithYears?
+                Hullers = HullersWithYears?
                     .Where(x => x.CropYear == value)
                     .OrderBy(y => y.HullerName)
                     .ToList();
 
                 // Handlers carry a list of years, so a handler shows for every year it contains.
                 // Either list is null when its source was not loaded yet.
-                Handlers = _handlers?
+                Handlers = AllHandlers?
                         .Where(f => f.CropYears.Contains(value))
                         .OrderBy(y => y.HandlerName)
                         .ToList();
@@ -226,7 +226,7 @@ namespace GarsaLix.ViewModels
         /// Same routing as the tail of HandlerRequest, but surfaces ApiResponseException messages
         /// to the user.
         /// </summary>
-        private async Task LoadHandlerGrowerFieldAssignemnts()
+        private async Task LoadHandlerGrowerFieldAssignments()
         {
             IsLoading = true;
 
@@ -315,26 +315,26 @@ namespace GarsaLix.ViewModels
             List<int> handlerCropYears = new List<int>();
 
             //get hullers with years
-            _hullersWithYears = await ApiProvider.Get<IUserModule>().GetAllHullers
+            HullersWithYears = await ApiProvider.Get<IUserModule>().GetAllHullers
                 (new ApiRequestContext { HullerID = Globals.HullerID, CropYear = Globals.ProductionCropYear });
 
             //get handlers
-            _handlers = await ApiProvider.Get<MIVETIX.Api.Handler.IHandlerInformationModule>().GetHandlersByGrower
+            AllHandlers = await ApiProvider.Get<MIVETIX.Api.Handler.IHandlerInformationModule>().GetHandlersByGrower
                 (new ApiRequestContext { CropYear = Globals.ProductionCropYear });
 
             #region Crop Year Picker
 
-            //if _handlers is not null then build handler crop years
-            if (_handlers is not null)
+            //if AllHandlers is not null then build handler crop years
+            if (AllHandlers is not null)
             {
                 // Example: handlers with {2022,2023} and {2023} give [2023,2022].
-                handlerCropYears = _handlers.SelectMany(x => x.CropYears).Distinct().OrderByDescending(x => x).ToList();
+                handlerCropYears = AllHandlers.SelectMany(x => x.CropYears).Distinct().OrderByDescending(x => x).ToList();
             }
 
             //if hullers with years is not null, build huller crop years
-            if (_hullersWithYears is not null)
+            if (HullersWithYears is not null)
             {
-                hullerCropYears = _hullersWithYears.Select(x => x.CropYear).Distinct().OrderByDescending(x => x).ToList();
+                hullerCropYears = HullersWithYears.Select(x => x.CropYear).Distinct().OrderByDescending(x => x).ToList();
 
             }
 

@@ -10,7 +10,7 @@ namespace GarsaLix.ViewModels
 {
     /// <summary>
     /// Shows either one image or a gallery from raw bytes; printing needs exactly one image's bytes
-    /// in _bytes.
+    /// in PrintableBytes.
     /// </summary>
     public class MediaViewerViewModel : BaseViewModel
     {
@@ -22,18 +22,18 @@ namespace GarsaLix.ViewModels
         /// <summary>
         ///     Represents the printable image in bytes
         /// </summary>
-        private byte[] _bytes
+        private byte[] PrintableBytes
         {
             get { return bytes; }
             set
             {
-                if (object.Equals(this._bytes, value))
+                if (object.Equals(this.PrintableBytes, value))
                 {
                     return;
                 }
 
                 this.bytes = value;
-                this.NotifyPropertyChanged(nameof(this._bytes));
+                this.NotifyPropertyChanged(nameof(this.PrintableBytes));
             }
         }
 
@@ -137,7 +137,7 @@ namespace GarsaLix.ViewModels
             IsSingleMedia = true;
 
             // Printing uses the original bytes, not the ImageSource.
-            _bytes = source;
+            PrintableBytes = source;
         }
 
         /// <param name="sources">A set of images received as collection of array of bytes</param>
@@ -162,12 +162,12 @@ namespace GarsaLix.ViewModels
             }
             Images = lst;
 
-            // Print is offered only for a one-image gallery; with several images _bytes stays
+            // Print is offered only for a one-image gallery; with several images PrintableBytes stays
             // null.
             if(sources.Count() == 1)
             {
                 ShowPrintOption = true;
-                _bytes = sources.First();
+                PrintableBytes = sources.First();
             }
             else
             {
@@ -186,7 +186,7 @@ namespace GarsaLix.ViewModels
             {
                 // With no bytes set, null goes to the platform print service; any exception
                 // becomes the generic alert.
-                DependencyService.Get<Services.IPrint>().PrintImage(_bytes);
+                DependencyService.Get<Services.IPrint>().PrintImage(PrintableBytes);
             }
             catch (System.Exception)
             {

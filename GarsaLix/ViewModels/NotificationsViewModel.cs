@@ -31,15 +31,15 @@ namespace GarsaLix.ViewModels
 		}
 		protected override async Task LoadData()
 		{
-			string deviceInfo = await LocalStorage.GetDeviceUniqueID();
+			string deviceUniqueID = await LocalStorage.GetDeviceUniqueID();
 			// A null device ID means the settings cannot be fetched, so NotificationsSetting stays
 			// as it was.
-			if (deviceInfo == null)
+			if (deviceUniqueID == null)
 			{
 				await Application.Current.MainPage?.DisplayAlert("Invalid Device", "Unable to validate device information. Please try again later", "OK");
 				return;
 			}
-			NotificationsSetting = await ApiProvider.Get<IDeviceModule>().GetNotificationSettings(deviceInfo);
+			NotificationsSetting = await ApiProvider.Get<IDeviceModule>().GetNotificationSettings(deviceUniqueID);
 		}
 		public ICommand SaveSettingsCommand => new Command(async () =>
 		{
@@ -106,8 +106,8 @@ namespace GarsaLix.ViewModels
 
 				// The device ID is read again here because the local variable from LoadData is not
 				// in scope.
-				var deviceInfo = await LocalStorage.GetDeviceUniqueID();
-				await ApiProvider.Get<IDeviceModule>().SaveNotificationSettings(deviceInfo, NotificationsSetting);
+				var deviceUniqueID = await LocalStorage.GetDeviceUniqueID();
+				await ApiProvider.Get<IDeviceModule>().SaveNotificationSettings(deviceUniqueID, NotificationsSetting);
 				ShowNotify.DisplayToast("Sattings Saved");
 			}
 			catch (GarsaLix.ApiResponseException ex)

@@ -41,14 +41,14 @@ namespace GarsaLix.ViewModels.Handler
         /// Private backing source for the charts only; nothing binds to it, so its change
         /// notification has no listener in the code shown.
         /// </summary>
-        private IEnumerable<USDACertificate> _usdas
+        private IEnumerable<USDACertificate> USDAs
         {
             get => _usdaSource;
             set
             {
-                if (Equals(_usdas, value)) return;
+                if (Equals(USDAs, value)) return;
                 _usdaSource = value;
-                NotifyPropertyChanged(nameof(_usdas));
+                NotifyPropertyChanged(nameof(USDAs));
             }
         }
         public HandlerGrowerMenuViewModel(int growerID, string growerName)
@@ -63,7 +63,7 @@ namespace GarsaLix.ViewModels.Handler
         {
             // Certificates are fetched without inventories because the charts need only weight,
             // variety and product type.
-            _usdas = await HandlerApiRequest.PerformRequestAsync<IEnumerable<USDACertificate>>(
+            USDAs = await HandlerApiRequest.PerformRequestAsync<IEnumerable<USDACertificate>>(
                 Globals.HandlerID, "grower/{0}/USDACertificates?cropYear={1}&withInventories={2}", _growerID, Globals.CropYear, false);
 
             // Every count is fixed at zero; the menu keys here must match the strings tested in
@@ -124,7 +124,7 @@ namespace GarsaLix.ViewModels.Handler
         {            
             // Sum of all gross weights, or zero when the request returned null or an empty list.
             // It is the divisor for every chart slice below.
-            var totalWeight = _usdas != null ? Convert.ToDecimal(_usdas.Select(x => x.GrossWeight).DefaultIfEmpty(0).Sum()) : decimal.Zero;
+            var totalWeight = USDAs != null ? Convert.ToDecimal(USDAs.Select(x => x.GrossWeight).DefaultIfEmpty(0).Sum()) : decimal.Zero;
 
             // A zero total hides the charts and also prevents the divisions below from throwing on
             // a zero divisor.
@@ -139,7 +139,7 @@ namespace GarsaLix.ViewModels.Handler
 
             // Each slice is a fraction of the total, not a weight: with 300 and 100 for two
             // varieties, the values are 0.75 and 0.25.
-            USDAGrossWeightByVariety = new ObservableCollection<Chart>(_usdas.GroupBy(y => y.Variety).Select(x =>
+            USDAGrossWeightByVariety = new ObservableCollection<Chart>(USDAs.GroupBy(y => y.Variety).Select(x =>
             {
                 return new Chart()
                 {
@@ -148,7 +148,7 @@ namespace GarsaLix.ViewModels.Handler
                 };
             }));
 
-            USDAGrossWeightByProductType = new ObservableCollection<Chart>(_usdas.GroupBy(y => y.ProductType).Select(x =>
+            USDAGrossWeightByProductType = new ObservableCollection<Chart>(USDAs.GroupBy(y => y.ProductType).Select(x =>
             {
                 return new Chart()
                 {

@@ -126,24 +126,24 @@ namespace GarsaLix.ViewModels.Huller
 		{
 			// The parameter must be a KeyValuePair<string, int>, and only its Key selects the
 			// destination. Unknown keys do nothing.
-			KeyValuePair<string, int> string_value = (KeyValuePair<string, int>)param;
+			KeyValuePair<string, int> menu = (KeyValuePair<string, int>)param;
 
 
-			if (string_value.Key == "Loads")
+			if (menu.Key == "Loads")
 			{
 				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.LoadsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName)}");
 			}
-			else if (string_value.Key == "Runs")
+			else if (menu.Key == "Runs")
 			{
 				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.RunsPage)}?growerID={_growerID}&hullerID={Globals.HullerID}&cropYear={Globals.CropYear}&growerName={Uri.EscapeDataString(_growerName)}");
 			}
-			else if (string_value.Key == "Media")
+			else if (menu.Key == "Media")
 			{
 				// Media and Reports take only the grower ID; hullerID and cropYear are not passed
 				// to them.
 				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.MediaPage)}?growerID={_growerID}");
 			}
-			else if (string_value.Key == "Reports")
+			else if (menu.Key == "Reports")
 			{
 				await Shell.Current.GoToAsync($"Huller/{nameof(Views.Huller.ReportsPage)}?growerID={_growerID}");
 			}

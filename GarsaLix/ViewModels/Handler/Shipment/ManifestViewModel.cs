@@ -56,10 +56,10 @@ namespace GarsaLix.ViewModels.Handler.Shipment
         {
             get => new Command(async param =>
             {
-                var tuple = (ManifestWrapperModel)param;
+                var wrapper = (ManifestWrapperModel)param;
                 // Shipment fields travel as query parameters; nulls become empty strings before
                 // escaping, so the receiving page gets "" rather than a missing value.
-                await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ShipmentPage)}?shipID={tuple.ShipmentID}&status={Uri.EscapeDataString(tuple.ShipmentStatus ?? "")}&LPlate={Uri.EscapeDataString(tuple.TruckLicensePlate ?? "")}&FPlate={Uri.EscapeDataString(tuple.FrontTrailerLicensePlate ?? "")}&RPlate={Uri.EscapeDataString(tuple.RearTrailerLicensePlate ?? "")}&mans={tuple.ManifestCount}");
+                await Shell.Current.GoToAsync($"{nameof(Handler)}/{nameof(ShipmentPage)}?shipID={wrapper.ShipmentID}&status={Uri.EscapeDataString(wrapper.ShipmentStatus ?? "")}&LPlate={Uri.EscapeDataString(wrapper.TruckLicensePlate ?? "")}&FPlate={Uri.EscapeDataString(wrapper.FrontTrailerLicensePlate ?? "")}&RPlate={Uri.EscapeDataString(wrapper.RearTrailerLicensePlate ?? "")}&mans={wrapper.ManifestCount}");
             });
         }
 
