@@ -20,7 +20,7 @@ namespace GarsaLix.Droid
 
             // Notification channels exist only from API 26, so the channel settings are applied
             // only there.
-            if ((int)A.OS.Build.VERSION.SdkInt >= 26)
+            if (A.OS.Build.VERSION.SdkInt >= A.OS.BuildVersionCodes.O)
             {
                 PushNotificationManager.DefaultNotificationChannelId = "BriteLorNotificationChannel";
                 PushNotificationManager.DefaultNotificationChannelName = "General";

@@ -12,8 +12,7 @@ namespace GarsaLix.Droid
             // Reports whether the user has blocked all notifications for the app; single channels
             // are not checked.
             var compat = NotificationManagerCompat.From(Application.Context);
-            var enabled = compat.AreNotificationsEnabled();
-            return enabled;
+            return compat.AreNotificationsEnabled();
         }
     }
 }

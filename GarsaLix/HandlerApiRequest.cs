@@ -51,12 +51,11 @@ namespace GarsaLix
         {
             try
             {
-                var castedValues = values.Cast<object>().ToArray();
                 // Handler ID goes into the path ahead of the endpoint.
-                string customPath = string.Format($"/handler/{handlerID}/");
-                return PerformRequestInternal<T>((Environment.GetEnvironmentVariable("MIVETIX_HANDLER_API_URL") ?? "https://handler-api.example") + customPath + string.Format(endpointFormat, castedValues));
+                string customPath = $"/handler/{handlerID}/";
+                return PerformRequestInternal<T>((Environment.GetEnvironmentVariable("MIVETIX_HANDLER_API_URL") ?? "https://handler-api.example") + customPath + string.Format(endpointFormat, values));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw new ApiResponseException(HttpStatusCode.Unused, "An error has occurred while handling your request, please try again.");
             }
@@ -71,7 +70,7 @@ namespace GarsaLix
             {
                 return ReportRequestInternal<T>(endpointFormat);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw new ApiResponseException(HttpStatusCode.Unused, "An error has occurred while handling your request, please try again.");
             }
@@ -235,8 +234,7 @@ namespace GarsaLix
                 {
                     // A successful body is deserialized straight into T.
                     var stringResults = await response.Content.ReadAsStringAsync();
-                    var objResults = JsonConvert.DeserializeObject<T>(stringResults);
-                    return objResults;
+                    return JsonConvert.DeserializeObject<T>(stringResults);
                 }
             }
         }

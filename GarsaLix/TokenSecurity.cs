@@ -10,9 +10,7 @@ namespace GarsaLix
             // Only the expiry claim is compared with the device clock. A malformed token makes
             // ReadJwtToken throw.
             var jsonToken = new JwtSecurityTokenHandler().ReadJwtToken(authToken);
-            var tokenExpire = jsonToken.ValidTo;
-            var machineTime = DateTime.UtcNow;
-            return (tokenExpire > machineTime);
+            return jsonToken.ValidTo > DateTime.UtcNow;
         }
     }
 }

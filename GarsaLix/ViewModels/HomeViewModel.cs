@@ -154,10 +154,9 @@ namespace GarsaLix.ViewModels
                 // alert.
                 await Task.WhenAll(serverCheckTask, growerAssignmentsTask);
 
-                var underMaintenanceTask = serverCheckTask.Result;
                 // Maintenance wins over navigation: the PriceSheets result is ignored while the
                 // portal is down.
-                if (underMaintenanceTask == true)
+                if (serverCheckTask.Result)
                 {
                     await Application.Current.MainPage?.DisplayAlert("Server Maintenance", $"{handler.HandlerName}'s Portal is down for maintenance", "OK");
                     return;

@@ -115,7 +115,7 @@ namespace GarsaLix.ViewModels
 				await Application.Current.MainPage?.DisplayAlert("Error", ex.Message, "OK");
 				return;
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				await Application.Current.MainPage?.DisplayAlert("Error", "An error has occurred", "OK");
 				return;

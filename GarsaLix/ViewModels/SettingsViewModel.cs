@@ -30,7 +30,7 @@ namespace GarsaLix.ViewModels
 			{
 				await Browser.OpenAsync("https://britelor.example", BrowserLaunchMode.SystemPreferred);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				await Application.Current.MainPage?.DisplayAlert("Error", "An error has occurred", "OK");
 			}
@@ -47,7 +47,7 @@ namespace GarsaLix.ViewModels
 			{
 				await Browser.OpenAsync("https://britelor.example/privacy/mobile.php", BrowserLaunchMode.SystemPreferred);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				await Application.Current.MainPage?.DisplayAlert("Error", "An error has occurred", "OK");
 			}
@@ -57,7 +57,7 @@ namespace GarsaLix.ViewModels
 
 		public ICommand ShowSourcesCommand => new Command(async () =>
 		{
-			await ((NavigableElement)Application.Current.MainPage).Navigation.PushAsync(new SourcesPage());
+			await Application.Current.MainPage.Navigation.PushAsync(new SourcesPage());
 			return;
 		});
 		public ICommand ShowNotificationsCommand => new Command(async () =>

@@ -87,10 +87,9 @@ namespace GarsaLix.Views
                 CrossPushNotification.Current.OnNotificationReceived += async (s, p) =>
                 {
                     // clear all notifications unless auto login is on
-                    bool auto = await LocalStorage.IsAutoLogin();
                     // Notifications are cleared only when auto-login is off. With auto-login on,
                     // they stay in the tray so they can be opened later.
-                    if(auto == false)
+                    if (!await LocalStorage.IsAutoLogin())
                         CrossPushNotification.Current.ClearAllNotifications();
                 };
 

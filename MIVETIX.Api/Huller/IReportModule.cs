@@ -1,7 +1,6 @@
 using MIVETIX.DataModels.Read;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using System.Threading.Tasks;
 
 namespace MIVETIX.Api.Huller
 {

@@ -50,9 +50,8 @@ namespace GarsaLix.ViewModels.Huller
 		}
 		protected override async Task LoadData()
 		{
-			var requirements = await ApiProvider.Get<IGrowerFieldAssignmentModule>()
+			GrowerFieldAssignments = await ApiProvider.Get<IGrowerFieldAssignmentModule>()
 				.GetGrowerFieldDeliveryAssignments(new MIVETIX.Api.ApiRequestContext { HullerID = Globals.HullerID, CropYear = Globals.CropYear });
-			GrowerFieldAssignments = requirements;
 			// On an empty result the total keeps its previous value and only RecordsExist is
 			// cleared.
 			if (GrowerFieldAssignments == null || GrowerFieldAssignments.Count() == 0)
@@ -70,7 +69,7 @@ namespace GarsaLix.ViewModels.Huller
 			// here.
 			GrowerFieldDeliveryAsignment growerField = (GrowerFieldDeliveryAsignment)param;
 			var growerMenu = new GrowerMenuViewModel(growerField.GrowerID, growerField.GrowerName);
-			await ((NavigableElement)Application.Current.MainPage).Navigation.PushAsync(new Views.Huller.GrowerMenuPage(growerMenu));
+			await Application.Current.MainPage.Navigation.PushAsync(new Views.Huller.GrowerMenuPage(growerMenu));
 		});
 	}
 }

@@ -79,8 +79,7 @@ namespace GarsaLix.ViewModels.Huller
 		}
 		protected override async Task LoadData()
 		{
-			var menu = await ApiProvider.Get<IGrowerMenuModule>().GetGrowerMenu(new MIVETIX.Api.ApiRequestContext { CropYear = Globals.CropYear, HullerID = Globals.HullerID }, _growerID, Globals.IsPriorYear);
-			GrowerMenu = menu;
+			GrowerMenu = await ApiProvider.Get<IGrowerMenuModule>().GetGrowerMenu(new MIVETIX.Api.ApiRequestContext { CropYear = Globals.CropYear, HullerID = Globals.HullerID }, _growerID, Globals.IsPriorYear);
 
 			// The total load weight is the divisor for each variety's share; a null dictionary
 			// counts as zero.

@@ -40,7 +40,7 @@ namespace GarsaLix.ViewModels.Huller
         protected override async Task LoadData()
         {
             var hullerInformation = await ApiProvider.Get<IHullerInformationModule>().GetHullerInformation(new ApiRequestContext{ CropYear = CropYear, HullerID = _hullerID});
-            Image = (ImageSource)hullerInformation.SmallLogoPath;
+            Image = hullerInformation.SmallLogoPath;
 
             // The flag is true whenever this page's crop year differs from
             // Globals.ProductionCropYear, which marks the request as prior year.

@@ -137,8 +137,7 @@ namespace GarsaLix.ViewModels.Huller
         /// </summary>
         protected override async Task LoadData()
         {
-            var reports = await ApiProvider.Get<IReportModule>().GetReports(new ApiRequestContext { CropYear = Globals.CropYear, HullerID = Globals.HullerID });
-            Reports = reports;
+            Reports = await ApiProvider.Get<IReportModule>().GetReports(new ApiRequestContext { CropYear = Globals.CropYear, HullerID = Globals.HullerID });
         }
     }
 }

@@ -42,7 +42,7 @@ namespace GarsaLix.ViewModels.Huller
         protected override async Task LoadData()
         {
             var hullerInformation = await ApiProvider.Get<IHullerInformationModule>().GetHullerInformation(new ApiRequestContext { CropYear = CropYear, HullerID = _hullerID});
-            Image = (ImageSource)hullerInformation.SmallLogoPath;
+            Image = hullerInformation.SmallLogoPath;
 
 
             var runSetting = await ApiProvider.Get<IRunModule>().GetRunSetting(new ApiRequestContext { CropYear = CropYear, HullerID = _hullerID });
@@ -52,8 +52,7 @@ namespace GarsaLix.ViewModels.Huller
 
             // The logo, setting and runs are awaited one after another, so a failure in an earlier
             // call skips the later ones.
-            var result = await ApiProvider.Get<IRunModule>().GetRuns(new ApiRequestContext { CropYear = CropYear, HullerID = _hullerID }, _growerID);
-            Runs = result;
+            Runs = await ApiProvider.Get<IRunModule>().GetRuns(new ApiRequestContext { CropYear = CropYear, HullerID = _hullerID }, _growerID);
             RecordsExist = Runs != null && Runs.Count() > 0;
         }
 

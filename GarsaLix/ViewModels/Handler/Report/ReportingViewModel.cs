@@ -92,7 +92,7 @@ namespace GarsaLix.ViewModels.Handler.Report
                         Console.WriteLine(arex);
                         await Application.Current.MainPage?.DisplayAlert("Error", arex.Message, "OK");
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         await Application.Current.MainPage?.DisplayAlert("Error", "An error has occurred", "OK");
                     }
