@@ -152,8 +152,7 @@ namespace GarsaLix.Views
                 object hullerID = data["HullerID"];
                 string name = (string)data["GrowerName"];
 
-                // 1 = loads, 2 = runs
-                if (Convert.ToInt32(data["NotificationType"]) == 1)
+                if (Convert.ToInt32(data["NotificationType"]) == (int)Common.NotificationType.LoadWeighed)
                 {
                     // The grower name is escaped because it is free text that could break the
                     // query string. The IDs are inserted as they are.
@@ -161,7 +160,7 @@ namespace GarsaLix.Views
                 }
                 else
                 {
-                    if (Convert.ToInt32(data["NotificationType"]) == 2) 
+                    if (Convert.ToInt32(data["NotificationType"]) == (int)Common.NotificationType.RunWeighed)
                         await Shell.Current.GoToAsync($"Huller/{nameof(RunsPage)}?growerID={growerID}&hullerID={hullerID}&cropYear={year}&growerName={System.Uri.EscapeDataString(name)}");
                 }
             }
