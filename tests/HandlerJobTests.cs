@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GarsaLix.Tests
 {
-    /// <summary>The handler jobs J17–J23, each driven from Home as the seed user.</summary>
+    /// <summary>The handler jobs, each driven from Home as the seed user.</summary>
     public class HandlerJobTests
     {
         /// <summary>From Home: opens Orchard Valley Processors' grower Alvarez Farms, then its menu entry.</summary>
@@ -18,7 +18,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J17_HandlerAlertsUnderMaintenanceElseOpensMenuOrGrowers()
+        public void HandlerAlertsUnderMaintenanceElseOpensMenuOrGrowers()
         {
             using var s = new Session();
             s.LogIn();
@@ -31,7 +31,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J18_PriceSheetShowsThePickedVarietysPrices()
+        public void PriceSheetShowsThePickedVarietysPrices()
         {
             using var s = new Session();
             s.LogIn();
@@ -47,7 +47,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J19_GrowersAndGrowerMenuWithUsdaWeightShares()
+        public void GrowersAndGrowerMenuWithUsdaWeightShares()
         {
             using var s = new Session();
             s.LogIn();
@@ -67,7 +67,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J20_ContractTermsOpenPoolProductsPaymentsOrSchedule()
+        public void ContractTermsOpenPoolProductsPaymentsOrSchedule()
         {
             using var s = new Session();
             var inshell = s.Server.State.Data.Handlers[0].Contracts.Single(t => t.ID == 7002).PoolProducts.Single(p => p.ProductType == "Inshell");
@@ -90,7 +90,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J21_UsdaCertificatesWithFootnoteScanAndBins()
+        public void UsdaCertificatesWithFootnoteScanAndBins()
         {
             using var s = new Session();
             s.LogIn();
@@ -110,7 +110,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J22_ManifestsNewestShipmentFirstWithDetailsAndScans()
+        public void ManifestsNewestShipmentFirstWithDetailsAndScans()
         {
             using var s = new Session();
             s.LogIn();
@@ -132,7 +132,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J23_HandlerReportsDisabledDeliveryListAndStandardPdf()
+        public void HandlerReportsDisabledDeliveryListAndStandardPdf()
         {
             using var s = new Session();
             s.LogIn();

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace GarsaLix.Tests
 {
-    /// <summary>J9–J16: Home, a huller's growers, a grower's menu, loads, runs, media, reports and recent activity.</summary>
+    /// <summary>Home, a huller's growers, a grower's menu, loads, runs, media, reports and recent activity.</summary>
     public class HullerJobTests
     {
         /// <summary>The first element of type T on the page on screen (read while the app is idle).</summary>
@@ -39,7 +39,7 @@ namespace GarsaLix.Tests
             s.Do("tap Valley", "wait Total", $"tap {grower}", "wait Reports (");
 
         [Fact]
-        public void J9_HomeOffersTheYearsNewestFirstAtTheProductionYearAndFiltersBothLists()
+        public void HomeOffersTheYearsNewestFirstAtTheProductionYearAndFiltersBothLists()
         {
             using var s = new Session();
             var home = s.LogIn();
@@ -75,7 +75,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J10_HullerDownAlertsMaintenanceElseShowsGrowersFieldsAndTotal()
+        public void HullerDownAlertsMaintenanceElseShowsGrowersFieldsAndTotal()
         {
             using var s = new Session();
             s.LogIn();
@@ -90,7 +90,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J11_GrowerMenuShowsCountsAndVarietySharesOfEachTotal()
+        public void GrowerMenuShowsCountsAndVarietySharesOfEachTotal()
         {
             using var s = new Session();
             s.LogIn();
@@ -117,7 +117,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J12_LoadsScanOpensTheImageOrRequestsMediaOnce()
+        public void LoadsScanOpensTheImageOrRequestsMediaOnce()
         {
             using var s = new Session();
             s.LogIn();
@@ -159,7 +159,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J13_RunsShowCleanTurnoutAndViewOpensTheRunReport()
+        public void RunsShowCleanTurnoutAndViewOpensTheRunReport()
         {
             using var s = new Session();
             s.LogIn();
@@ -179,7 +179,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J14_MediaListsThumbnailsAndOpensTheDetailsWithTheImage()
+        public void MediaListsThumbnailsAndOpensTheDetailsWithTheImage()
         {
             using var s = new Session();
             s.LogIn();
@@ -195,7 +195,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J15_EveryReportInTheListOpensItsOwnPdf()
+        public void EveryReportInTheListOpensItsOwnPdf()
         {
             using var s = new Session();
             s.LogIn();
@@ -212,7 +212,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J16_RecentActivityShowsLogosAndOpensLoadsOrRuns()
+        public void RecentActivityShowsLogosAndOpensLoadsOrRuns()
         {
             using var s = new Session();
             s.LogIn();

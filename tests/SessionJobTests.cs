@@ -14,7 +14,7 @@ using Xunit;
 
 namespace GarsaLix.Tests
 {
-    /// <summary>J1–J8: start, login and session, driven on the device as a user would.</summary>
+    /// <summary>Start, login and session, driven on the device as a user would.</summary>
     public class SessionJobTests
     {
         static string Stored(Func<Task<string>> get) => get().Result;
@@ -32,7 +32,7 @@ namespace GarsaLix.Tests
             Assert.True(SpinWait.SpinUntil(() => s.Server.State.ErrorLogs.Any(l => (l.CallerMemberName + l.Details).Contains(text)), 30000), text);
 
         [Fact]
-        public void J1_StartChecksNetworkVersionAndPortalThenUsesSavedCredentials()
+        public void StartChecksNetworkVersionAndPortalThenUsesSavedCredentials()
         {
             using var s = new Session(new ServerSettings { MinAppVersion = "9.0", PortalUp = false, AuthTokenSeconds = 3 });
             DeviceState.NetworkAvailable = false;
@@ -68,7 +68,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J2_LegacyCredentialsLogInOnceAndAreBlanked()
+        public void LegacyCredentialsLogInOnceAndAreBlanked()
         {
             using var s = new Session();
             SeedLegacy("almond", "old-device-7");
@@ -87,7 +87,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J3_LoginChecksFieldsRegistersTheDeviceAndKeepsRememberMe()
+        public void LoginChecksFieldsRegistersTheDeviceAndKeepsRememberMe()
         {
             using var s = new Session();
             s.Start();
@@ -106,7 +106,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J4_ForgotPasswordOpensThePortal()
+        public void ForgotPasswordOpensThePortal()
         {
             using var s = new Session();
             s.Start();
@@ -115,7 +115,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J5_ExpiredTokensAreRefreshedAndARefusedRefreshEndsTheSession()
+        public void ExpiredTokensAreRefreshedAndARefusedRefreshEndsTheSession()
         {
             using var s = new Session(new ServerSettings { AuthTokenSeconds = 3 });
             s.LogIn();
@@ -143,7 +143,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J6_ErrorsReachTheServersErrorLog()
+        public void ErrorsReachTheServersErrorLog()
         {
             using var s = new Session(new ServerSettings { AuthTokenSeconds = 3 });
             s.LogIn();
@@ -167,7 +167,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public async Task J7_DemoModeAnswersStatusCallsWithoutAServer()
+        public async Task DemoModeAnswersStatusCallsWithoutAServer()
         {
             Environment.SetEnvironmentVariable("MIVETIX_API_URL", "http://127.0.0.1:9/Api");
             ApiProvider.IsDemoMode = true;
@@ -184,7 +184,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J8_FlyoutLogoutShowsLogin()
+        public void FlyoutLogoutShowsLogin()
         {
             using var s = new Session();
             s.LogIn();

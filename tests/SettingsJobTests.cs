@@ -13,7 +13,7 @@ using Xunit;
 
 namespace GarsaLix.Tests
 {
-    /// <summary>J24–J28: the Settings tab, notification preferences, clearing credentials, push and printing.</summary>
+    /// <summary>The Settings tab, notification preferences, clearing credentials, push and printing.</summary>
     public class SettingsJobTests
     {
         const string Alvarez = "NotificationType={0} GrowerID=101 CropYear=2024 HullerID=1 GrowerName=Alvarez Farms";
@@ -50,7 +50,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J24_SettingsOpensTheLinksAndSourcesAndShowsTheVersion()
+        public void SettingsOpensTheLinksAndSourcesAndShowsTheVersion()
         {
             using var s = new Session();
             s.LogIn();
@@ -61,7 +61,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J25_NotificationPreferencesNeedTheDeviceLoadFromAndSaveToTheServer()
+        public void NotificationPreferencesNeedTheDeviceLoadFromAndSaveToTheServer()
         {
             using var s = new Session();
             LogInWithNotifications(s);
@@ -106,7 +106,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J26_ClearingCredentialsTurnsNotificationsOffAndTheNextStartShowsLogin()
+        public void ClearingCredentialsTurnsNotificationsOffAndTheNextStartShowsLogin()
         {
             using var s = new Session();
             LogInWithNotifications(s);
@@ -123,7 +123,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J27_ANewTokenTurnsEveryTypeOnAndTappedNotificationsOpenLoadsOrRuns()
+        public void ANewTokenTurnsEveryTypeOnAndTappedNotificationsOpenLoadsOrRuns()
         {
             using var s = new Session();
             LogInWithNotifications(s);
@@ -145,7 +145,7 @@ namespace GarsaLix.Tests
         }
 
         [Fact]
-        public void J28_PrintingSendsTheImageAndThePdfBytes()
+        public void PrintingSendsTheImageAndThePdfBytes()
         {
             using var s = new Session();
             s.LogIn();
